@@ -332,7 +332,7 @@ namespace HTML_ator
 			szSearchControls[(int)enuHTMLTagsLocation.GetNext] = new Size(391, 71);
 			szSearchControls[(int)enuHTMLTagsLocation.Search] = new Size(391, 210);
 			txtLeft.SelectionChanged += TxtLeft_SelectionChanged;
-			txtRight.HideSelectionChanged += TxtRight_HideSelectionChanged;
+			txtRight.SelectionChanged += TxtRight_HideSelectionChanged;
 
 		}
 
@@ -559,9 +559,9 @@ namespace HTML_ator
 			enuSwapList eSw = (enuSwapList)lbtn.Tag;
 			switch (eSw)
 			{
-				// In two-pane mode the result replaces txtLeft. In one-pane mode it goes to
-				// txtRight.
-				case enuSwapList.UnicodeToString: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtLeft.Text = StringLibrary.classStringLibrary.Unicode_ConvertToString(txtLeft.Text); else txtRight.Text = StringLibrary.classStringLibrary.Unicode_ConvertToString(txtLeft.Text); break;
+				// In two-pane mode the result goes to txtRight. In one-pane mode it replaces
+				// txtLeft.
+				case enuSwapList.UnicodeToString: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.Unicode_ConvertToString(txtLeft.Text); else txtLeft.Text = StringLibrary.classStringLibrary.Unicode_ConvertToString(txtLeft.Text); break;
 
 			}
 		}
