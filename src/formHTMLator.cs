@@ -749,7 +749,7 @@ namespace HTML_ator
 						RichTextBox txtTarget = bolToggles[(int)enuToggleList.OneOrTwo] ? txtRight : txtLeft;
 						int intIndexPaste = 0;
 						str = StringLibrary.classStringLibrary.HTML_GetNext(txtLeft.Text, strOpen, strClose, intSearchIndex);
-						intIndexPaste = txtLeft.Text.IndexOf(str, txtTarget.SelectionStart);
+						intIndexPaste = str.Length == 0 ? -1 : txtLeft.Text.IndexOf(str, txtLeft.SelectionStart);
 						if (intIndexPaste >= 0)
 						{
 							switch (eTMLTagsControlOptions)

@@ -26,12 +26,13 @@ namespace StringLibrary
 		}
 
 		/// <summary>
-		/// Returns the element that starts at intIndex (where strOpen was found) through the
-		/// strClose that matches it, skipping nested elements of the same tag. "" when intIndex is
-		/// -1 or no matching close follows.
+		/// Returns the element that starts at intIndex (where strOpen was found, or the next real
+		/// opening after it) through the strClose that matches it, skipping nested elements of the
+		/// same tag. "" when intIndex is -1 or no matching close follows.
 		/// </summary>
 		public static string HTML_GetNext(string strHTML, string strOpen, string strClose, int intIndex)
 		{
+			if (intIndex >= 0) intIndex = HTML_IndexOfOpen(strHTML, strOpen, intIndex);
 			if (intIndex < 0) return "";
 			int intDepth = 1;
 			int intPos = intIndex + strOpen.Length;

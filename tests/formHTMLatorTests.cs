@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -37,6 +39,18 @@ namespace HTML_ator.Tests
 		static string Text(formHTMLator form, string strPane)
 		{
 			return Get<RichTextBox>(form, strPane).Text.Replace("\r", "");
+		}
+		static void ClickTag(formHTMLator form, string strTag)
+		{
+			classMultiButtonPic cMBP = Get<classMultiButtonPic>(form, "cMBP_HTMLTagList");
+			Rectangle rec = cMBP.cMap.lstElements.First(b => b.Text == strTag).rec;
+			Raise(cMBP, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, rec.X + 1, rec.Y + 1, 0));
+			Click(cMBP);
+		}
+		static void GetNext(formHTMLator form, enuHTMLTagsControlOptions eOption, string strTag)
+		{
+			Get<RadioButton[]>(form, "rdbGetNextToggles")[(int)eOption].Checked = true;
+			ClickTag(form, strTag);
 		}
 		static formHTMLator Open(string strLeft)
 		{
@@ -194,6 +208,119 @@ namespace HTML_ator.Tests
 				txtRight.SelectionStart = 2;
 				Application.DoEvents();
 				Assert.Equal("2", lbtnCursorIndex.Text);
+			}
+		}
+		[Fact]
+		public void GetNext_KeepExciseLeadingTextAndSelectOnly()
+		{
+			using (formHTMLator form = Open("<br><div>a<div>b</div></div><b>x</b>"))
+			{
+				RichTextBox txtLeft = Get<RichTextBox>(form, "txtLeft");
+				GetNext(form, enuHTMLTagsControlOptions.SelectOnly, "b");
+				Assert.Equal("<b>x</b>", txtLeft.SelectedText);
+				txtLeft.Select(0, 0);
+				ClickButton(form, "grbToggle", "OneOrTwo");
+				GetNext(form, enuHTMLTagsControlOptions.Keep, "div");
+				Assert.Equal("\n<div>\na\n<div>\nb\n</div>\n</div>", Text(form, "txtRight"));
+				GetNext(form, enuHTMLTagsControlOptions.Excise, "div");
+				Assert.Equal("\n<br>\n<b>\nx\n</b>", Text(form, "txtRight"));
+				GetNext(form, enuHTMLTagsControlOptions.ExciseLeadingText, "b");
+				Assert.Equal("\n<b>\nx\n</b>", Text(form, "txtRight"));
+				ClickButton(form, "grbToggle", "OneOrTwo");
+				GetNext(form, enuHTMLTagsControlOptions.Keep, "b");
+				Assert.Equal("\n<b>\nx\n</b>", Text(form, "txtLeft"));
+			}
+		}
+
+		[Fact]
+		public void GetNext_LeavesThePanesWhenTheTagIsAbsentAndLooksFromTheLeftCaret()
+		{
+			using (formHTMLator form = Open("<p>1</p><p>2</p>"))
+			{
+				RichTextBox txtLeft = Get<RichTextBox>(form, "txtLeft"), txtRight = Get<RichTextBox>(form, "txtRight");
+				GetNext(form, enuHTMLTagsControlOptions.Keep, "span");
+				GetNext(form, enuHTMLTagsControlOptions.Excise, "span");
+				Assert.Equal("<p>1</p><p>2</p>", Text(form, "txtLeft"));
+				ClickButton(form, "grbToggle", "OneOrTwo");
+				txtRight.Text = new string('x', 40);
+				txtRight.SelectionStart = 40;
+				txtLeft.SelectionStart = 8;
+				GetNext(form, enuHTMLTagsControlOptions.Excise, "p");
+				Assert.Equal("\n<p>\n1\n</p>", Text(form, "txtRight"));
+				Assert.Equal(8, txtRight.SelectionStart);
+			}
+		}
+
+		[Fact]
+		public void Search_StepsThroughOverlappingMatchesAndWraps()
+		{
+			using (formHTMLator form = Open("aaaA"))
+			{
+				RichTextBox txtLeft = Get<RichTextBox>(form, "txtLeft");
+				TextBox txtSearch = Get<TextBox>(form, "txtSearch");
+				Label lblSearch = Get<Label>(form, "lblSearch");
+				txtSearch.Text = "aa";
+				Raise(txtSearch, "OnKeyDown", new KeyEventArgs(Keys.Return));
+				Assert.Equal("(1/3)", lblSearch.Text);
+				Assert.Equal(0, txtLeft.SelectionStart);
+				Click(Get<classLabelButton>(form, "lbtnSearch_Previous"));
+				Assert.Equal("(3/3)", lblSearch.Text);
+				Assert.Equal(2, txtLeft.SelectionStart);
+				Click(Get<classLabelButton>(form, "lbtnSearch_Next"));
+				Assert.Equal("(1/3)", lblSearch.Text);
+				Click(Get<CheckBox>(form, "chbSearch_MatchCase"));
+				Assert.Equal("(1/2)", lblSearch.Text);
+				txtSearch.Text = "b";
+				Click(Get<classLabelButton>(form, "lbtnSearch_Go"));
+				Assert.Equal("(--/--)", lblSearch.Text);
+			}
+		}
+
+		[Fact]
+		public void SearchTags_MovesTheTagListAndSearchesForTheTag()
+		{
+			using (formHTMLator form = Open("<p>x</p><pre>y</pre>"))
+			{
+				groupBox grbSearch = Get<groupBox>(form, "grbSearch"), grbGetNext = Get<groupBox>(form, "grbGetNext");
+				classMultiButtonPic cMBP = Get<classMultiButtonPic>(form, "cMBP_HTMLTagList");
+				Click(grbSearch);
+				Click(Get<classLabelButton>(form, "lbtnSearch_HTMLTag"));
+				Assert.Same(grbSearch, cMBP.Parent);
+				ClickTag(form, "p");
+				Assert.Equal("<p", Get<TextBox>(form, "txtSearch").Text);
+				Assert.Equal("(1/2)", Get<Label>(form, "lblSearch").Text);
+				Click(grbSearch);
+				Assert.Same(grbGetNext, cMBP.Parent);
+			}
+		}
+
+		[Fact]
+		public void Save_WritesTheLeftPaneToItsFile()
+		{
+			string strFile = Path.GetTempFileName();
+			using (formHTMLator form = Open("<p>saved</p>"))
+			{
+				typeof(formHTMLator).GetField("strFilename", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, strFile);
+				ClickButton(form, "grbFile", "Save");
+				Assert.Equal("<p>saved</p>", File.ReadAllText(strFile));
+				Assert.Equal("file saved as:" + strFile, form.Text);
+			}
+			File.Delete(strFile);
+		}
+
+		[Fact]
+		public void GroupBox_OpensInFrontAndReturnsToItsSlot()
+		{
+			using (formHTMLator form = Open(""))
+			{
+				form.Width += 10;
+				groupBox grbRemove = Get<groupBox>(form, "grbRemove");
+				int intSlot = form.Controls.GetChildIndex(grbRemove);
+				Assert.True(intSlot > form.Controls.GetChildIndex(Get<RichTextBox>(form, "txtLeft")));
+				Click(grbRemove);
+				Assert.Equal(0, form.Controls.GetChildIndex(grbRemove));
+				Click(grbRemove);
+				Assert.Equal(intSlot, form.Controls.GetChildIndex(grbRemove));
 			}
 		}
 	}
