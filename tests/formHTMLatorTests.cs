@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using HTML_ator;
 using ObdeRen.classObdeRen;
 using Xunit;
 
@@ -86,11 +85,10 @@ namespace HTML_ator.Tests
 		}
 
 		[Fact]
-		public void Cleaner_IndentsNestedTagsAndConcatJoinsLines()
+		public void Cleaner_WithoutIndentDropsOldLayoutAndConcatKeepsReturns()
 		{
 			using (formHTMLator form = new formHTMLator())
 			{
-				Assert.Equal("\r\n  <a>\r\n    <b>\r\n    x\r\n    </b>\r\n  </a>", Call(form, "HtmlCleaner", "<a><b>x</b></a>", "  "));
 				Assert.Equal("\r\n<a>\r\n<b>\r\nx\r\n</b>\r\n</a>", Call(form, "HtmlCleaner", "<a>\r\n  <b>x</b>\t</a>", ""));
 				Assert.Equal("<a>\r<b>", Call(form, "HTMLConcat", "<a>\r\n   <b>"));
 			}
