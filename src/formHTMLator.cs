@@ -71,12 +71,11 @@ namespace HTML_ator
 			int intTag_Open = strHTML.IndexOf('<'); //return 0 impiles it starts with the tag
 			int intTag_Close = strHTML.IndexOf('>');
 
-			// A leading '<' makes the front run through the first '>'. strFront is set only when
-			// that '>' comes after the '<'. A tag is a closing tag only when '/' is its second
-			// character.
+			// A leading '<' makes the front run through the first '>', or to the end when no '>'
+			// follows. A tag is a closing tag only when '/' is its second character.
 			if (intTag_Open == 0)
 			{
-				if (intTag_Close > intTag_Open) strFront = strHTML.Substring(0, intTag_Close + 1);
+				strFront = intTag_Close > intTag_Open ? strHTML.Substring(0, intTag_Close + 1) : strHTML;
 				return (strHTML.Length > 1 && strHTML[1] == '/') ? enuHTMLCleaner_PeelReturnType.TagClose : enuHTMLCleaner_PeelReturnType.TagOpen;
 			}
 			else
@@ -1037,11 +1036,11 @@ namespace HTML_ator
 			cMBP_HTMLTagList.Size = new Size(intX, intY + intHeight);//b/c we are contiguous... (our overall height has to include the height of partial row.)
 			cMBP_HTMLTagList.BorderSize = 0;
 			cMBP_HTMLTagList.Formation = classMultiButtonPic.enuButtonFormation.contiguous;
-			grbGetNext.Size = new Size(cMBP_HTMLTagList.Width + 2 * grbGetNext.Area_Text.Height, cMBP_HTMLTagList.Height + 2 * grbGetNext.Area_Text.Height + pnlGetNextToggles.Height);
-			pnlGetNextToggles.Width = grbGetNext.Area_Contents.Width - 10;
 			// The panel height depends on the radio buttons created in buildGrbGetNext, so that
 			// method has to run first.
 			pnlGetNextToggles.Height = rdbGetNextToggles[0].Bottom + 5;
+			grbGetNext.Size = new Size(cMBP_HTMLTagList.Width + 2 * grbGetNext.Area_Text.Height, cMBP_HTMLTagList.Height + 2 * grbGetNext.Area_Text.Height + pnlGetNextToggles.Height);
+			pnlGetNextToggles.Width = grbGetNext.Area_Contents.Width - 10;
 			pnlGetNextToggles.Location = grbGetNext.Area_Contents.Location;
 			cMBP_HTMLTagList.Location = new Point(pnlGetNextToggles.Left, pnlGetNextToggles.Bottom);
 
@@ -1133,6 +1132,7 @@ namespace HTML_ator
 				strFilename = ofd.FileName;
 				Message("file loaded:" + strFilename);
 			}
+			ofd.Dispose();
 		}
 
 		private void SaveAs()

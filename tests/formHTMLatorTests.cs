@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ObdeRen.classObdeRen;
 using Xunit;
@@ -91,6 +92,9 @@ namespace HTML_ator.Tests
 			{
 				Assert.Equal("\r\n<a>\r\n<b>\r\nx\r\n</b>\r\n</a>", Call(form, "HtmlCleaner", "<a>\r\n  <b>x</b>\t</a>", ""));
 				Assert.Equal("<a>\r<b>", Call(form, "HTMLConcat", "<a>\r\n   <b>"));
+				Task<object> tskOpenTag = Task.Run(() => Call(form, "HtmlCleaner", "x<p>a<b", ""));
+				Assert.True(tskOpenTag.Wait(5000));
+				Assert.Equal("\r\nx\r\n<p>\r\na\r\n<b", tskOpenTag.Result);
 			}
 		}
 
