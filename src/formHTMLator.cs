@@ -331,7 +331,7 @@ namespace HTML_ator
 			szSearchControls[(int)enuHTMLTagsLocation.GetNext] = new Size(391, 71);
 			szSearchControls[(int)enuHTMLTagsLocation.Search] = new Size(391, 210);
 			txtLeft.SelectionChanged += TxtLeft_SelectionChanged;
-			txtRight.SelectionChanged += TxtRight_HideSelectionChanged;
+			txtRight.SelectionChanged += TxtRight_SelectionChanged;
 
 		}
 
@@ -438,7 +438,7 @@ namespace HTML_ator
 			txtCursorIndex.Select(0, txtCursorIndex.Text.Length);
 			txtCursorIndex.Focus();
 		}
-		private void TxtRight_HideSelectionChanged(object sender, EventArgs e)
+		private void TxtRight_SelectionChanged(object sender, EventArgs e)
 		{
 			if (txtRight.Focused) lbtnCursorIndex.Text = txtRight.SelectionStart.ToString();
 		}
@@ -687,7 +687,7 @@ namespace HTML_ator
 		/// replaces it.
 		/// </summary>
 		private enuHTMLTagsControlOptions _eHTMLTagsControlOptions = enuHTMLTagsControlOptions._num;
-		private enuHTMLTagsControlOptions eTMLTagsControlOptions
+		private enuHTMLTagsControlOptions eHTMLTagsControlOptions
 		{
 			get { return _eHTMLTagsControlOptions; }
 			set
@@ -751,7 +751,7 @@ namespace HTML_ator
 						intIndexPaste = str.Length == 0 ? -1 : txtLeft.Text.IndexOf(str, txtLeft.SelectionStart);
 						if (intIndexPaste >= 0)
 						{
-							switch (eTMLTagsControlOptions)
+							switch (eHTMLTagsControlOptions)
 							{
 								case enuHTMLTagsControlOptions.Excise:
 									// Excise removes every copy of the extract from the text and
@@ -835,20 +835,20 @@ namespace HTML_ator
 		{
 			classLabelButton lbtn = (classLabelButton)sender;
 			enuRemoveList eRemove = (enuRemoveList)lbtn.Tag;
-			RichTextBox txtTab = txtRight.Focused ? txtRight : txtLeft;
+			RichTextBox txtSource = txtRight.Focused ? txtRight : txtLeft;
 			switch (eRemove)
 			{
-				case enuRemoveList.DoubleSpaces: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtTab.Text, "  ", " "); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, "  ", " "); break;
-				case enuRemoveList.MarkUpLanguage: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = removeMarkUpLanguage(txtTab.Text); else txtLeft.Text = removeMarkUpLanguage(txtLeft.Text); break;
-				case enuRemoveList.Tab: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtTab.Text, @"	", ""); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, @"	", ""); break;
-				case enuRemoveList.NewLine: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtTab.Text, "\n", ""); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, "\n", ""); break;
-				case enuRemoveList.ReturnCarriage: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtTab.Text, "\r", ""); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, "\r", ""); break;
+				case enuRemoveList.DoubleSpaces: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtSource.Text, "  ", " "); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, "  ", " "); break;
+				case enuRemoveList.MarkUpLanguage: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = removeMarkUpLanguage(txtSource.Text); else txtLeft.Text = removeMarkUpLanguage(txtLeft.Text); break;
+				case enuRemoveList.Tab: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtSource.Text, @"	", ""); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, @"	", ""); break;
+				case enuRemoveList.NewLine: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtSource.Text, "\n", ""); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, "\n", ""); break;
+				case enuRemoveList.ReturnCarriage: if (bolToggles[(int)enuToggleList.OneOrTwo]) txtRight.Text = StringLibrary.classStringLibrary.replace(txtSource.Text, "\r", ""); else txtLeft.Text = StringLibrary.classStringLibrary.replace(txtLeft.Text, "\r", ""); break;
 				// Carriage returns are removed before newlines. In two-pane mode the second pass
 				// reads txtRight, because it already holds the first result.
 				case enuRemoveList.RcNl:
 					if (bolToggles[(int)enuToggleList.OneOrTwo])
 					{
-						txtRight.Text = StringLibrary.classStringLibrary.replace(txtTab.Text, "\r", "");
+						txtRight.Text = StringLibrary.classStringLibrary.replace(txtSource.Text, "\r", "");
 						txtRight.Text = StringLibrary.classStringLibrary.replace(txtRight.Text, "\n", "");
 					}
 					else
@@ -1178,18 +1178,18 @@ namespace HTML_ator
 			lstSearchIndices = null;//reset the list of positions
 			string strSearch = chbSearch_MatchCase.Checked ? txtSearch.Text : txtSearch.Text.ToLower();
 			string strLeft = chbSearch_MatchCase.Checked ? txtLeft.Text : txtLeft.Text.ToLower();
-			int intGas = -1;
-			int intIgnition = strLeft.IndexOf(strSearch);
+			int intIndex_Previous = -1;
+			int intIndex_Found = strLeft.IndexOf(strSearch);
 			// Matches may overlap, because each search restarts one character past the last hit.
 			// Example: "aa" in "aaaa" gives 0, 1 and 2. The loop ends when IndexOf returns -1 or a
 			// position that is not past the previous one. An empty search string records every
 			// index from 0 to the text length.
-			while (intIgnition > intGas)
+			while (intIndex_Found > intIndex_Previous)
 			{
 				if (lstSearchIndices == null) lstSearchIndices = new List<int>();
-				lstSearchIndices.Add(intIgnition);
-				intGas = intIgnition;
-				intIgnition = strLeft.IndexOf(strSearch, intGas < strLeft.Length ? intGas + 1 : 0);
+				lstSearchIndices.Add(intIndex_Found);
+				intIndex_Previous = intIndex_Found;
+				intIndex_Found = strLeft.IndexOf(strSearch, intIndex_Previous < strLeft.Length ? intIndex_Previous + 1 : 0);
 			}
 
 			Search_SetLabel();
