@@ -63,7 +63,7 @@ namespace HTML_ator
 		/// an opening tag, a closing tag or text. Empty input reports Text and leaves strFront
 		/// untouched.
 		/// </summary>
-		private formHTMLator.enuHTMLCleaner_PeelReturnType HtmlCleaner_PeelFront(string strHTML, ref string strFront)
+		private enuHTMLCleaner_PeelReturnType HtmlCleaner_PeelFront(string strHTML, ref string strFront)
 		{
 			if (strHTML.Length == 0) return enuHTMLCleaner_PeelReturnType.Text;
 
@@ -151,7 +151,7 @@ namespace HTML_ator
 
 		#region state switches
 		bool[] bolGrbVisible = new bool[7];
-		bool[] bolToggles = new bool[2];
+		bool[] bolToggles = new bool[(int)enuToggleList._num];
 		#endregion
 		#region messaging
 		private Timer tmrMessage = new Timer();
@@ -214,11 +214,10 @@ namespace HTML_ator
 		/// </summary>
 		private void placeObjects()
 		{
-			const int intHeight = 0;
 			lbtnPaste.Location = new Point(5, 5);
 			txtLeft.Width = txtRight.Width = bolToggles[(int)enuToggleList.OneOrTwo] ? (this.Width - 25) / 2 : this.Width - 25;
 			lbtnMoveLeftToRight.Visible = lbtnMoveRightToLeft.Visible = txtRight.Visible = bolToggles[(int)enuToggleList.OneOrTwo];
-			txtRight.Top = txtLeft.Top = lbtnCursorIndex.Top = lbtnPaste.Bottom + intHeight;
+			txtRight.Top = txtLeft.Top = lbtnCursorIndex.Top = lbtnPaste.Bottom;
 			txtLeft.Height = txtRight.Height = this.Height - txtLeft.Top - 60;
 			txtLeft.Left = 5;
 			txtRight.Left = txtLeft.Right;
@@ -297,7 +296,7 @@ namespace HTML_ator
 			txtLeft.TextChanged += TxtLeft_TextChanged;
 			this.Controls.Add(txtRight);
 
-			lbtnMoveLeftToRight.AutoSize = lbtnMoveRightToLeft.AutoSize = lbtnPaste.AutoSize = lbtnPaste.AutoSize = true;
+			lbtnMoveLeftToRight.AutoSize = lbtnMoveRightToLeft.AutoSize = lbtnPaste.AutoSize = true;
 			this.Controls.Add(lbtnMoveLeftToRight); lbtnMoveLeftToRight.Text = ">"; lbtnMoveLeftToRight.Click += LbtnMoveLeftToRight_Click;
 			this.Controls.Add(lbtnMoveRightToLeft); lbtnMoveRightToLeft.Text = "<"; lbtnMoveRightToLeft.Click += LbtnMoveRightToLeft_Click;
 			this.Controls.Add(lbtnPaste); lbtnPaste.Text = "Paste"; lbtnPaste.Click += LbtnPaste_Click;
@@ -375,7 +374,7 @@ namespace HTML_ator
 		/// </summary>
 		private void TxtCursorIndex_KeyDown(object sender, KeyEventArgs e)
 		{
-			string strAllowable = "01234556789";
+			string strAllowable = "0123456789";
 			switch (e.KeyCode)
 			{
 				case Keys.Back:
@@ -741,14 +740,12 @@ namespace HTML_ator
 								strClose = "</" + eTag.ToString().ToLower() + ">";
 								break;
 						}
-						string str = "";
 						int intSearchIndex = txtLeft.Text.IndexOf(strOpen, txtLeft.SelectionStart >= 0 ? txtLeft.SelectionStart : 0);
 						// In two-pane mode the result goes to the right pane. Otherwise it
 						// replaces the left pane.
 						RichTextBox txtTarget = bolToggles[(int)enuToggleList.OneOrTwo] ? txtRight : txtLeft;
-						int intIndexPaste = 0;
-						str = StringLibrary.classStringLibrary.HTML_GetNext(txtLeft.Text, strOpen, strClose, intSearchIndex);
-						intIndexPaste = str.Length == 0 ? -1 : txtLeft.Text.IndexOf(str, txtLeft.SelectionStart);
+						string str = StringLibrary.classStringLibrary.HTML_GetNext(txtLeft.Text, strOpen, strClose, intSearchIndex);
+						int intIndexPaste = str.Length == 0 ? -1 : txtLeft.Text.IndexOf(str, txtLeft.SelectionStart);
 						if (intIndexPaste >= 0)
 						{
 							switch (eHTMLTagsControlOptions)
